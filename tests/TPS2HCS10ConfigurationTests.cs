@@ -94,12 +94,25 @@ public unsafe class TPS2HCS10ConfigurationTests
     }
 
     /// <summary>
-    /// The per-channel setters write channel 0 or 1 and ignore any other number.
+    /// A configuration to send holds the device registers, LHI forced and the firmware version, and
+    /// the per-channel setters write channel 0 or 1 and ignore any other number.
     /// </summary>
     [Fact]
-    public void perChannelSettersWriteOnlyChannelZeroOrOne()
+    public void configurationToSendIsHeld()
     {
         var config = new TPS2HCS10Configuration();
+        config.setCRCConfig(0x0101);
+        config.setLowPowerMode(0x0202);
+        config.setSleepRegister(0x0303);
+        config.setDeviceFaultMask(0x0404);
+        config.setSwitchState(0x0505);
+        config.setDevSAFConfig(0x0606);
+        config.setDevConfig(0x0707);
+        config.setADCConfig(0x0808);
+        config.setABISTResult(0x0909);
+        config.setDevFault(0x0A0A);
+        config.setLHIForced(true);
+        config.setFWVersion(0x0B0B);
         for (byte chan = 0; chan < 3; chan++)
         {
             ushort value = (ushort)(0x1000 * (chan + 1));
@@ -110,6 +123,18 @@ public unsafe class TPS2HCS10ConfigurationTests
             config.setChanFault((ushort)(value + 5), chan);
         }
 
+        Assert.Equal(0x0101, config.getCRCConfig());
+        Assert.Equal(0x0202, config.getLowPowerMode());
+        Assert.Equal(0x0303, config.getSleepReg());
+        Assert.Equal(0x0404, config.getDeviceFaultMask());
+        Assert.Equal(0x0505, config.getSwitchState());
+        Assert.Equal(0x0606, config.getDevSAFConfig());
+        Assert.Equal(0x0707, config.getDevConfig());
+        Assert.Equal(0x0808, config.getADCConfig());
+        Assert.Equal(0x0909, config.getABISTResult());
+        Assert.Equal(0x0A0A, config.getDevFault());
+        Assert.True(config.isLHIForced());
+        Assert.Equal(0x0B0B, config.getFWVersion());
         Assert.Equal(0x1001, config.getPWMConfig(0));
         Assert.Equal(0x1002, config.getILIMConfig(0));
         Assert.Equal(0x1003, config.getChanDiagConfig(0));
