@@ -117,10 +117,8 @@ class TPS2HCS10Configuration
         devFault = (ushort)(*(buffer + 0) << 8 | *(buffer + 1));
         ch1Fault = (ushort)(*(buffer + 2) << 8 | *(buffer + 3));
         ch2Fault = (ushort)(*(buffer + 4) << 8 | *(buffer + 5));
-        // Any nonzero byte is folded down to 1 before it becomes the bool, so for example 0x80
-        // reads as triggered.
-        byte nFaultStatus = (*(buffer + 6) == 0) ? (byte)0 : (byte)1;
-        faultPinTriggered = nFaultStatus != 0;
+        // Any nonzero byte counts as triggered, so for example 0x80 reads as triggered.
+        faultPinTriggered = *(buffer + 6) != 0;
     }
 
     /// <summary>
